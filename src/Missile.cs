@@ -89,6 +89,7 @@ namespace SpaceInvadersC
             else
             {
                 Dispose();
+                Game.Components.Remove(this);
             }
         }
 

@@ -238,6 +238,8 @@ namespace SpaceInvadersC
                             {
                                 ((Enemy)otherItem).Dispose();
                                 ((Missile)item).Dispose();
+                                Components.Remove(otherItem);
+                                Components.Remove(item);
                                 // One missile destroys at most one attacker, and the loop over
                                 // Components stops before it goes on after the Dispose.
                                 break;

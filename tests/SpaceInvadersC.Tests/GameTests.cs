@@ -145,6 +145,38 @@ namespace SpaceInvadersC.Tests
         }
 
         [Fact]
+        public void ShotThatReachesTheTopLeavesAndAFreshPressFiresAgain()
+        {
+            // At X 0 the shot climbs clear of every column of attackers.
+            Press(Keys.Left);
+            Frames(100);
+            Press(Keys.Space);
+            Frames(1);
+            var first = Missiles.Single();
+            Frames(80);
+            Assert.Empty(Missiles);
+            Press();
+            Frames(1);
+            Press(Keys.Space);
+            Frames(1);
+            Assert.NotSame(first, Missiles.Single());
+        }
+
+        [Fact]
+        public void ShotThatHitsRemovesThatAttackerAndItself()
+        {
+            // At X 450 the shot spans X 463 to 488, under column 4 alone.
+            Press(Keys.Left);
+            Frames(3);
+            var target = Enemies.Single(e => e.position == new Vector2(430, 226));
+            Press(Keys.Space);
+            Frames(30);
+            Assert.Empty(Missiles);
+            Assert.Equal(49, Enemies.Count);
+            Assert.DoesNotContain(target, Enemies);
+        }
+
+        [Fact]
         public void EscapeEndsRun()
         {
             Press(Keys.Escape);
