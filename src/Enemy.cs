@@ -107,10 +107,10 @@ namespace SpaceInvadersC
         {
             // Centres the line: with 980 width, 10 per line and 60 per slot, column 0 sits at 490
             // - 300 = 190 and column 9 at 730.
-            position.X = ((int)ENEMYWIDTH + SPACEBETWEEN) * enemyNumber + (screenSize.X / HALF - ((int)ENEMYWIDTH + SPACEBETWEEN) * (maxEnemyNumberInLine / HALF ));
+            position.X = (ENEMYWIDTH + SPACEBETWEEN) * enemyNumber + (screenSize.X / HALF - (ENEMYWIDTH + SPACEBETWEEN) * (maxEnemyNumberInLine / HALF ));
             // Each line is 54 below the one above, after a 10 pixel top margin: line 0 at Y 10,
             // line 4 at Y 226.
-            position.Y = ((int)ENEMYHEIGHT + SPACEBETWEEN) * line + SPACEBETWEEN;
+            position.Y = (ENEMYHEIGHT + SPACEBETWEEN) * line + SPACEBETWEEN;
         }
 
         /// <summary>

@@ -104,8 +104,8 @@ namespace SpaceInvadersC
                 position.X = 0;
 
             // Keeps the right edge inside: X never goes above 930 on a 980 wide screen.
-            if (position.X >(float)screenSize.X - PLAYERWIDTH)
-                position.X = (float)screenSize.X - PLAYERWIDTH;
+            if (position.X > screenSize.X - PLAYERWIDTH)
+                position.X = screenSize.X - PLAYERWIDTH;
         }
 
         /// <summary>
