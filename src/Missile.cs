@@ -70,7 +70,7 @@ namespace SpaceInvadersC
         {
             // Centres the 25 wide shot on the ship: 12 is about half the shot width, so with a 50
             // wide ship X becomes ship X plus 13.
-            position.X = playersPosition.X + playerWidth / 2 - 12;
+            position.X = playersPosition.X + playerWidth / HALF - 12;
             // Starts with its bottom edge at the top of the ship.
             position.Y = playersPosition.Y - MISSILEHEIGHT;
         }

@@ -162,7 +162,7 @@ namespace SpaceInvadersC
             }
 
             // Create lines for enemy
-            for (int line = 0; line < 5; line++)
+            for (int line = 0; line < ENEMYLINECOUNT; line++)
             {
                 // Five lines of ten give fifty attackers, each told its column, line and the line
                 // length for centring.
