@@ -11,7 +11,7 @@ namespace SpaceInvadersC
     using Microsoft.Xna.Framework.Media;
 
     /// <summary>
-    /// One attacker; it steps sideways every second in the direction set by endOfScreen.
+    /// One attacker; it steps sideways every second in the direction set by movingLeft.
     /// </summary>
     public class Enemy : DrawableGameComponent
     {
@@ -52,7 +52,7 @@ namespace SpaceInvadersC
         /// <summary>
         /// Describe direction of movement for next enemy reaches border
         /// </summary>
-        public bool endOfScreen;
+        public bool movingLeft;
 
         /// <summary>
         /// Constructor for enemy unit 
@@ -75,7 +75,7 @@ namespace SpaceInvadersC
             // Each attacker starts its own timer when built, so all fifty step at nearly the same
             // moment.
             tickCount = Environment.TickCount;
-            endOfScreen = false;
+            movingLeft = false;
             PutInStartPosition();
         }
 
@@ -122,7 +122,7 @@ namespace SpaceInvadersC
             // 10 pixels per second whatever the frame rate.
             if (Environment.TickCount - tickCount > ENEMYMOVETIME)
             {
-                if (endOfScreen == true)
+                if (movingLeft == true)
                 {
                     tickCount = Environment.TickCount;
                     position.X -= XSPEED;

@@ -114,7 +114,7 @@ namespace SpaceInvadersC
         protected void ShootMissile()
         {
             // True while no missile is in Components; any existing missile blocks a new shot.
-            bool isMissile = true;
+            bool noMissile = true;
 
             // dont allow player to throw two missiles
             // or missile hasn't disposed yet
@@ -122,7 +122,7 @@ namespace SpaceInvadersC
             {
                 if (item is Missile)
                 {
-                    isMissile = false;
+                    noMissile = false;
                     break;
                 }
             }
@@ -132,7 +132,7 @@ namespace SpaceInvadersC
             KeyboardState keyState = Keyboard.GetState();
             
             // get current state of button not holding it continuously
-            if (keyState.IsKeyDown(Keys.Space) && oldKeyboardState.IsKeyUp(Keys.Space) && isMissile)
+            if (keyState.IsKeyDown(Keys.Space) && oldKeyboardState.IsKeyUp(Keys.Space) && noMissile)
             {
                 Missile = new Missile(Game, ref missileTexture);
                 Game.Components.Add(Missile);

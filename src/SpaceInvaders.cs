@@ -196,7 +196,7 @@ namespace SpaceInvadersC
                             {
                                 Enemy otherEnemy = (Enemy)otherItem;
                                 // True makes every attacker step left on its next move.
-                                otherEnemy.endOfScreen = true;
+                                otherEnemy.movingLeft = true;
                             }
                         }
                     }
@@ -209,7 +209,7 @@ namespace SpaceInvadersC
                             {
                                 Enemy otherEnemy = (Enemy)otherItem;
                                 // False makes every attacker step right again.
-                                otherEnemy.endOfScreen = false;
+                                otherEnemy.movingLeft = false;
                             }
                         }
                     }
