@@ -122,7 +122,7 @@ namespace SpaceInvadersC
             // 10 pixels per second whatever the frame rate.
             if (Environment.TickCount - tickCount > ENEMYMOVETIME)
             {
-                if (movingLeft == true)
+                if (movingLeft)
                 {
                     tickCount = Environment.TickCount;
                     position.X -= XSPEED;

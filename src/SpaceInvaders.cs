@@ -234,7 +234,7 @@ namespace SpaceInvadersC
                             Rectangle enemyRectangle = ((Enemy)otherItem).GetBounds();
 
                             // destroy both missile and enemy unit
-                            if (((Missile)item).CheckCollisionWithEnemy(enemyRectangle) == true)
+                            if (((Missile)item).CheckCollisionWithEnemy(enemyRectangle))
                             {
                                 ((Enemy)otherItem).Dispose();
                                 ((Missile)item).Dispose();
